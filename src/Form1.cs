@@ -224,7 +224,7 @@ namespace Create_Sheets
             {
                 string dllFile = dllFiles[i];
                 string dllName = Path.GetFileName(dllFile);
-                if (dllName == "AutoSheets2025.dll" || dllName == "Sheets2025.addin")
+                if (dllName == "CreateSheets2025.dll" || dllName == "Sheets2025.addin")
                 {
                     if (dllName.EndsWith(".dll"))
                     {
@@ -261,7 +261,7 @@ namespace Create_Sheets
                     }
 
                 }
-                else if (dllName == "AutoSheets.dll" || dllName == "Sheets.addin")
+                else if (dllName == "CreateSheets.dll" || dllName == "Sheets.addin")
                 {
                     if (dllName.EndsWith(".dll"))
                     {
