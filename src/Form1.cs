@@ -489,7 +489,8 @@ namespace Create_Sheets
             List<string> resourcePath = new List<string>();
             List<string> addinFolder = new List<string>();
             List<string> TelleRexFolder = new List<string>();
-            // This list covers the fixed folder and the 2021–2024 folders only.
+            // This list covers the same folders as the install list. In 2025 and 2026 the
+            // installed files carry the names without "2025", so the same names are deleted there.
             string[] addinPathStrings =
                 {
                                 $"C:\\TelleRex Tools\\Auto_Sheets",
@@ -497,14 +498,20 @@ namespace Create_Sheets
                             appDataPath + "\\Autodesk\\Revit\\Addins\\2022",
                             appDataPath + "\\Autodesk\\Revit\\Addins\\2023",
                             appDataPath + "\\Autodesk\\Revit\\Addins\\2024",
+                            appDataPath + "\\Autodesk\\Revit\\Addins\\2025",
+                            appDataPath + "\\Autodesk\\Revit\\Addins\\2026",
                             appDataPath + @"\Autodesk\Revit\Addins\2021\Auto Sheets",
                             appDataPath + @"\Autodesk\Revit\Addins\2022\Auto Sheets",
                             appDataPath + @"\Autodesk\Revit\Addins\2023\Auto Sheets",
                             appDataPath + @"\Autodesk\Revit\Addins\2024\Auto Sheets",
+                            appDataPath + @"\Autodesk\Revit\Addins\2025\Auto Sheets",
+                            appDataPath + @"\Autodesk\Revit\Addins\2026\Auto Sheets",
                             appDataPath + @"\Autodesk\Revit\Addins\2021\Auto Sheets\Resources",
                             appDataPath + @"\Autodesk\Revit\Addins\2022\Auto Sheets\Resources",
                             appDataPath + @"\Autodesk\Revit\Addins\2023\Auto Sheets\Resources",
-                            appDataPath + @"\Autodesk\Revit\Addins\2024\Auto Sheets\Resources"
+                            appDataPath + @"\Autodesk\Revit\Addins\2024\Auto Sheets\Resources",
+                            appDataPath + @"\Autodesk\Revit\Addins\2025\Auto Sheets\Resources",
+                            appDataPath + @"\Autodesk\Revit\Addins\2026\Auto Sheets\Resources"
                 };
 
             foreach (string path in addinPathStrings)
@@ -558,9 +565,9 @@ namespace Create_Sheets
                     MessageBox.Show("Something Went Wrong Please Try Again\n" + ex.Message);
                 }
             }
-            // Set when any .dll, .pdb or .addin is missing from any one of its target folders,
-            // even if every other copy was removed.
-            bool isNotExist = false;
+            // Stays set unless a .dll, .pdb or .addin is found in at least one of its target
+            // folders. Install leaves some folders without a manifest or the add-in .dll.
+            bool isNotExist = true;
             try
             {
                 for (int i = 0; i < dllFiles.Count; i++)
@@ -577,10 +584,10 @@ namespace Create_Sheets
                                 string name = Path.GetFileName(dllFile);
                                 string destinationPath = Path.Combine(addinFolderPath, name);
                                 // File.Delete does not throw for a missing file, so this check is
-                                // the only record that a copy was absent.
-                                if (!File.Exists(destinationPath))
+                                // the only record that a copy was present.
+                                if (File.Exists(destinationPath))
                                 {
-                                    isNotExist = true;
+                                    isNotExist = false;
                                 }
                                 File.Delete(destinationPath);
                             }
@@ -598,9 +605,9 @@ namespace Create_Sheets
                             {
                                 string name = Path.GetFileName(dllFile);
                                 string destinationPath = Path.Combine(addinPath, name);
-                                if (!File.Exists(destinationPath))
+                                if (File.Exists(destinationPath))
                                 {
-                                    isNotExist = true;
+                                    isNotExist = false;
                                 }
                                 File.Delete(destinationPath);
                             }
@@ -612,7 +619,7 @@ namespace Create_Sheets
                     }
                     else if (dllFiles[i].Contains(".json") || dllFiles[i].Contains(".txt"))
                     {
-                        // The .json/.txt and resource branches never set the absent-file flag.
+                        // The .json/.txt and resource branches never clear the not-installed flag.
                         foreach (string commonPath in TelleRexFolder)
                         {
                             try
@@ -654,7 +661,7 @@ namespace Create_Sheets
                 // stops there and later files are not processed.
                 MessageBox.Show("\"You would like to uninstall the app, but You haven't installed it yet.\"");
             }
-            // The absent-file message is shown once, after all files have been handled.
+            // The not-installed message is shown once, after all files have been handled.
             if (isNotExist)
             {
                 MessageBox.Show("\"You would like to uninstall the app, but You haven't installed it yet.2\"");

@@ -112,7 +112,7 @@ namespace Create_Sheets.Tests
         }
 
         [Fact]
-        public void UninstallAfterInstallRemovesTheFilesFromTheFoldersItsListCovers()
+        public void UninstallAfterInstallRemovesEveryInstalledFile()
         {
             Click("Start");
 
@@ -120,7 +120,7 @@ namespace Create_Sheets.Tests
 
             Assert.Equal("Uninstallation Successfully Completed", Field<Label>("Installation_R").Text);
             Assert.Empty(Directory.GetFiles(fixedFolder));
-            foreach (string version in new[] { "2021", "2022", "2023", "2024" })
+            foreach (string version in new[] { "2021", "2022", "2023", "2024", "2025", "2026" })
             {
                 Assert.Empty(Directory.GetFiles(Addins(version)));
                 Assert.Empty(Directory.GetFiles(Addins(version, "\\Auto Sheets")));
