@@ -21,10 +21,10 @@ namespace Create_Sheets
 
         /// <summary>
         /// Install flow: unpack every embedded file into a per-user staging folder, record where
-        /// each one landed, then copy it into the add-in folders by name and extension. Nothing in
-        /// this method is awaited, so all of it runs on the UI thread.
+        /// each one landed, then copy it into the add-in folders by name and extension. All of it
+        /// runs on the UI thread.
         /// </summary>
-        private async void Start_Click(object sender, EventArgs e)
+        private void Start_Click(object sender, EventArgs e)
         {
             // The copy phase only reports values from just above 100 up to 200, so the bar starts
             // at zero and jumps to past its halfway point on the first copied file.
