@@ -143,7 +143,7 @@ namespace Create_Sheets
             // "Resources" subfolder.
             string[] addinPathStrings =
                 {
-                                $"C:\\TelleRex Tools\\Auto_Sheets",
+                                "C:\\TelleRex Tools\\Auto_Sheets",
                             appDataPath + "\\Autodesk\\Revit\\Addins\\2021",
                             appDataPath + "\\Autodesk\\Revit\\Addins\\2022",
                             appDataPath + "\\Autodesk\\Revit\\Addins\\2023",
@@ -179,7 +179,7 @@ namespace Create_Sheets
                         {
                             resourcePath.Add(path);
                         }
-                        else if (path.Contains($"TelleRex Tools\\Auto_Sheets"))
+                        else if (path.Contains("TelleRex Tools\\Auto_Sheets"))
                         {
                             TelleRexFolder.Add(path);
                         }
@@ -198,7 +198,7 @@ namespace Create_Sheets
                         {
                             resourcePath.Add(path);
                         }
-                        else if (path.Contains($"TelleRex Tools\\Auto_Sheets"))
+                        else if (path.Contains("TelleRex Tools\\Auto_Sheets"))
                         {
                             TelleRexFolder.Add(path);
                         }
@@ -493,7 +493,7 @@ namespace Create_Sheets
             // installed files carry the names without "2025", so the same names are deleted there.
             string[] addinPathStrings =
                 {
-                                $"C:\\TelleRex Tools\\Auto_Sheets",
+                                "C:\\TelleRex Tools\\Auto_Sheets",
                             appDataPath + "\\Autodesk\\Revit\\Addins\\2021",
                             appDataPath + "\\Autodesk\\Revit\\Addins\\2022",
                             appDataPath + "\\Autodesk\\Revit\\Addins\\2023",
@@ -527,7 +527,7 @@ namespace Create_Sheets
                         {
                             resourcePath.Add(path);
                         }
-                        else if (path.Contains($"TelleRex Tools\\Auto_Sheets"))
+                        else if (path.Contains("TelleRex Tools\\Auto_Sheets"))
                         {
                             TelleRexFolder.Add(path);
                         }
@@ -546,7 +546,7 @@ namespace Create_Sheets
                         {
                             resourcePath.Add(path);
                         }
-                        else if (path.Contains($"TelleRex Tools\\Auto_Sheets"))
+                        else if (path.Contains("TelleRex Tools\\Auto_Sheets"))
                         {
                             TelleRexFolder.Add(path);
                         }
