@@ -348,16 +348,16 @@ namespace Create_Sheets
                     }
                     else
                     {
-                        foreach (string resoucePath in resourcePath)
+                        foreach (string resourceFolderPath in resourcePath)
                         {
                             try
                             {
-                                string destinationPath = Path.Combine(resoucePath, dllName);
+                                string destinationPath = Path.Combine(resourceFolderPath, dllName);
                                 File.Copy(dllFile, destinationPath, true);
                             }
                             catch (Exception ex)
                             {
-                                MessageBox.Show("Error copying " + dllName + " to " + resoucePath + ": " + ex.Message);
+                                MessageBox.Show("Error copying " + dllName + " to " + resourceFolderPath + ": " + ex.Message);
                             }
                         }
                     }
